@@ -166,13 +166,13 @@ namespace melnolin.Wpf.DrawTools
       FIsDragging = true;
 
       // マウスイベントから、現在のアイテム相対的なベクトルを求める
-      FPosition = GUtil.GetMousePosition(FTargetTool);
+      FPosition = g.GetMousePosition(FTargetTool);
 
       // Adorn 適用
       if (target is MathTool)
       {
         MathTool mathTool = target as MathTool;
-        mathTool.Background = GUtil.MathToolBackgroundBrush;
+        mathTool.Background = g.MathToolBackgroundBrush;
         // A MathTool is marked by its background instead of resize handles, so no adorner is
         // created for it.
         return;

@@ -34,7 +34,7 @@ namespace melnolin.Wpf.DrawTools
             panel.ItemWidth = 28;
             panel.ItemHeight = 28;
             panel.Width = 200;
-            panel.Background = Graphics.PopupBackgroundBrush;
+            panel.Background = g.PopupBackgroundBrush;
 
             // ボタンを追加する
             for (int i = 0; i < FList.Count; i++)
@@ -55,13 +55,13 @@ namespace melnolin.Wpf.DrawTools
                 image.Stretch = Stretch.None;
                 // The code point is narrowed to ushort, which holds all of these letters because
                 // every one lies below 0x10000.
-                image.Source = Graphics.GetBitmapImageFromCharCode((ushort)FList[i].Char.Value);
+                image.Source = g.GetBitmapImageFromCharCode((ushort)FList[i].Char.Value);
                 button.Content = image;
                 panel.Children.Add(button);
             }
             // 周りを囲むボーダーを作る
             Border border = new Border();
-            border.BorderBrush = Graphics.PopupBorderBrush;
+            border.BorderBrush = g.PopupBorderBrush;
             border.BorderThickness = new Thickness(1);
             border.Child = panel;
             // ポップアップに設定

@@ -348,7 +348,7 @@ namespace melnolin.Wpf.DrawTools
                 // The tool's current font settings form the typeface used to measure the text, so
                 // the measured size follows whatever the tool holds now.
                 Typeface ftype = new Typeface(mt.FontFamily, mt.FontStyle, mt.FontWeight, mt.FontStretch);
-                Size sz = Graphics.MeasureString(mt.Text, mt.FontSize, ftype);
+                Size sz = g.MeasureString(mt.Text, mt.FontSize, ftype);
                 TargetTool.Width = sz.Width;
                 TargetTool.Height = sz.Height;
             }
@@ -399,7 +399,7 @@ namespace melnolin.Wpf.DrawTools
             // must already be set by then.
             MathTool mt = TargetTool as MathTool;
             Typeface ftype = new Typeface(mt.FontFamily, mt.FontStyle, mt.FontWeight, mt.FontStretch);
-            Size sz = Graphics.MeasureString(txtText.Text, mt.FontSize, ftype);
+            Size sz = g.MeasureString(txtText.Text, mt.FontSize, ftype);
             // Near-empty text measures almost zero wide. A floor of 2 by 13 keeps the element
             // visible and selectable, and 13 matches the default font size.
             if (sz.Width < 2)
