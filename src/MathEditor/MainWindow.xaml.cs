@@ -54,8 +54,6 @@ namespace melnolin.Wpf.MathEditor
             // SelectedElement が変更されにイベントハンドラ
             PART_Canvas.SelectedElementChanged += new RoutedPropertyChangedEventHandler<UIElement>(canvas_SelectedElementChanged);
 
-            FXmlIni = new XmlIni(INI_FILE);
-            FXmlIni.SetFormPositionAndSize(this, g.GENERAL_SEC, g.FORM_POS_KEY, 100, 100, 800, 610);
             // フォームの初期化
             System.Reflection.Assembly asm=System.Reflection.Assembly.GetEntryAssembly();
             FExeFolder=System.IO.Path.GetDirectoryName( asm.Location );
@@ -66,6 +64,8 @@ namespace melnolin.Wpf.MathEditor
             HELP_FILE = System.IO.Path.Combine(FExeFolder, HELP_FILE);
             INI_FILE = System.IO.Path.Combine(FExeFolder, INI_FILE);
             PROJECT_FILE = System.IO.Path.Combine(FProjectFolder, PROJECT_FILE);
+            FXmlIni = new XmlIni(INI_FILE);
+            FXmlIni.SetFormPositionAndSize(this, g.GENERAL_SEC, g.FORM_POS_KEY, 100, 100, 800, 610);
             statusItem3.Text = "";
         }
 
