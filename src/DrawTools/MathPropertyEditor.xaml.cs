@@ -337,8 +337,8 @@ namespace melnolin.Wpf.DrawTools
         /// <param name="e"></param>
         private void upFontSize_ValueChanged(object sender, RoutedPropertyChangedEventArgs<double> e)
         {
-            // Not wired in the markup shown. When connected, it resizes the tool from the tool's
-            // own font size, so MathFontSize must reach the tool first through OnPropertyChanged.
+            // Resizes the tool from the tool's own font size, so MathFontSize must reach the tool
+            // first through OnPropertyChanged.
             MathFontSize = udFontSize.Value;
 
             // 対象となるツールが存在すれば処理する

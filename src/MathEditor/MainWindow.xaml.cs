@@ -639,6 +639,7 @@ namespace melnolin.Wpf.MathEditor
             }
             else
             {
+                if (((ToolPopupBase)pop).Char == null) return;
                 MathTool tool = new MathTool();
                 tool.FontFamily = new System.Windows.Media.FontFamily("Cambria");
                 tool.FontSize=13;
