@@ -13,7 +13,7 @@ namespace melnolin.Wpf.Controls
     // Value
     public static readonly DependencyProperty ValueProperty =
       DependencyProperty.Register("Value", typeof(double), typeof(NumericUpDownDouble),
-      new FrameworkPropertyMetadata((double)0, new PropertyChangedCallback(OnValueChanged)));
+      new FrameworkPropertyMetadata((double)0, new PropertyChangedCallback(OnValueChanged), new CoerceValueCallback(CoerceValueCallback)));
     /// <summary>
     /// Defaults to 0. The TextBox text is two-way bound to Value, so typed text updates it when the
     /// box loses focus.

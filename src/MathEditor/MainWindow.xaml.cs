@@ -421,7 +421,7 @@ namespace melnolin.Wpf.MathEditor
                     }
                     else
                     {
-                        this.PART_Canvas.Background=null;
+                        this.PART_Canvas.Background=Brushes.Transparent;
                         this.mnuShowGrid.IsChecked = false;
                     }
                     break;
@@ -862,6 +862,7 @@ namespace melnolin.Wpf.MathEditor
                 line.Stroke = copy.Stroke;
                 line.StrokeThickness = copy.StrokeThickness;
                 line.Fill = copy.Fill;
+                line.Points = copy.Points.Clone();
                 return line;
             }
             else if (obj is System.Windows.Shapes.Rectangle)
