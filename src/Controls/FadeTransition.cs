@@ -104,6 +104,8 @@ namespace melnolin.Wpf.Controls
       if (FPageList.Count < 1)
         return;
 
+      // Subscribed once, so one fade out shows the next page once.
+      FFadeOutAnimation.Completed -= new EventHandler(fadeOut_Completed);
       FFadeOutAnimation.Completed += new EventHandler(fadeOut_Completed);
       FFadeOutAnimation.Begin(PART_ContentPresenter);
     }

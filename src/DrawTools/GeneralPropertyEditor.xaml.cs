@@ -97,7 +97,8 @@ namespace melnolin.Wpf.DrawTools
 		private void btnBackground_Click(object sender, RoutedEventArgs e)
 		{
 			WpfColorDialogEx dlg = new WpfColorDialogEx();
-			dlg.SelectedColor = ((SolidColorBrush)(this.TargetTool.Fill)).Color;
+			SolidColorBrush fill = (this.TargetTool == null) ? null : this.TargetTool.Fill as SolidColorBrush;
+			if (fill != null) { dlg.SelectedColor = fill.Color; }
 			if (dlg.ShowDialog() == true)
 			{
 				// Setting ToolBackground runs OnPropertyChanged, which applies the brush to the
@@ -110,7 +111,8 @@ namespace melnolin.Wpf.DrawTools
 		private void btnBorderBrush_Click(object sender, RoutedEventArgs e)
 		{
 			WpfColorDialogEx dlg = new WpfColorDialogEx();
-			dlg.SelectedColor = ((SolidColorBrush)(this.TargetTool.Stroke)).Color;
+			SolidColorBrush stroke = (this.TargetTool == null) ? null : this.TargetTool.Stroke as SolidColorBrush;
+			if (stroke != null) { dlg.SelectedColor = stroke.Color; }
 			if (dlg.ShowDialog() == true)
 			{
 				this.ToolBorderBrush = new SolidColorBrush(dlg.SelectedColor);

@@ -216,9 +216,8 @@ namespace melnolin.Wpf.DrawTools
         {
             //コンボボックス項目の作成
             FFontList = new List<ToolFont>();
-            // The list is rebuilt on every Loaded event, and Loaded can fire again when the
-            // control is re-added to the tree. Selecting index 0 then resets the combo box to the
-            // first font.
+            // The list is rebuilt on every Loaded event, and Loaded fires again each time the
+            // page is shown anew, so the selection is taken from MathFontFamily.
             ToolFont tf = new ToolFont("Cambria",new FontFamily("Cambria"));
             FFontList.Add(tf);
             tf = new ToolFont("Cambria Math",new FontFamily("Cambria Math"));
@@ -228,9 +227,9 @@ namespace melnolin.Wpf.DrawTools
             tf = new ToolFont("Times New Roman",new FontFamily("Times New Roman"));
             FFontList.Add(tf);
             cmbFontFamily.ItemsSource = FFontList;
-            // Setting the index raises SelectionChanged, which writes the first font to the
+            // Setting the index raises SelectionChanged, which writes the selected font to the
             // current target tool if one is already set.
-            cmbFontFamily.SelectedIndex = 0;
+            SetFontFamilyComboBox();
         }
 
         /// <summary>
@@ -394,10 +393,10 @@ namespace melnolin.Wpf.DrawTools
         /// <param name="e"></param>
         private void txtText_TextChanged(object sender, TextChangedEventArgs e)
         {
-            // Unlike the other handlers there is no null check here. TextChanged fires whenever
-            // txtText.Text is assigned, including from InitializeControl, so a MathTool target
-            // must already be set by then.
+            // TextChanged fires whenever txtText.Text is assigned, including from InitializeControl.
+            // Without a MathTool target there is nothing to resize.
             MathTool mt = TargetTool as MathTool;
+            if (mt == null) return;
             Typeface ftype = new Typeface(mt.FontFamily, mt.FontStyle, mt.FontWeight, mt.FontStretch);
             Size sz = g.MeasureString(txtText.Text, mt.FontSize, ftype);
             // Near-empty text measures almost zero wide. A floor of 2 by 13 keeps the element
@@ -499,14 +498,14 @@ namespace melnolin.Wpf.DrawTools
         //フォントファミリコンボボックスに現在のフォント名を設定する
         private void SetFontFamilyComboBox()
         {
-            // Starts at 0 so an empty combo box or a name with no match still ends on a defined
-            // index.
-            int ind = 0;
+            // Starts at -1 so an empty combo box or a name with no match ends with no selection,
+            // and SelectionChanged leaves the tool's font as it is.
+            int ind = -1;
             for (int i = 0; i < cmbFontFamily.Items.Count; i++)
             {
                 ToolFont tf = (ToolFont)cmbFontFamily.Items[i];
-                // Matching is by the family name as a string. A family not in the list falls back
-                // to index 0, the first entry of the list.
+                // Matching is by the family name as a string. A family not in the list selects
+                // nothing.
                 if (tf.FontName.Equals(MathFontFamily.ToString()))
                 {
                     ind = i;

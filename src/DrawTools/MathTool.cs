@@ -16,8 +16,8 @@ namespace melnolin.Wpf.DrawTools
 
 
       /// <summary>
-      /// Transforms are rebuilt only through these setters; setting the property in other ways,
-      /// such as binding or styles, leaves RenderTransform as it was.
+      /// Any change of the three, through these setters, markup, binding or styles, rebuilds
+      /// RenderTransform.
       /// </summary>
       public double ScaleX
       {
@@ -69,17 +69,25 @@ namespace melnolin.Wpf.DrawTools
              typeof(double), typeof(MathTool),
                new FrameworkPropertyMetadata(1.0,
                    FrameworkPropertyMetadataOptions.AffectsMeasure |
-                       FrameworkPropertyMetadataOptions.AffectsRender));
+                       FrameworkPropertyMetadataOptions.AffectsRender,
+                   new PropertyChangedCallback(OnTransformChanged)));
          ScaleYProperty = DependencyProperty.Register("ScaleY",
              typeof(double), typeof(MathTool),
                new FrameworkPropertyMetadata(1.0,
                    FrameworkPropertyMetadataOptions.AffectsMeasure |
-                       FrameworkPropertyMetadataOptions.AffectsRender));
+                       FrameworkPropertyMetadataOptions.AffectsRender,
+                   new PropertyChangedCallback(OnTransformChanged)));
          AngleProperty = DependencyProperty.Register("Angle",
             typeof(double), typeof(MathTool),
               new FrameworkPropertyMetadata(0.0,
                   FrameworkPropertyMetadataOptions.AffectsMeasure |
-                      FrameworkPropertyMetadataOptions.AffectsRender));
+                      FrameworkPropertyMetadataOptions.AffectsRender,
+                  new PropertyChangedCallback(OnTransformChanged)));
+      }
+
+      private static void OnTransformChanged(DependencyObject obj, DependencyPropertyChangedEventArgs args)
+      {
+         ((MathTool)obj).DoTransform();
       }
 
       public MathTool( ) : base()

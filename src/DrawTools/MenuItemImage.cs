@@ -36,8 +36,7 @@ namespace melnolin.Wpf.DrawTools
          // assigned stays in colour.
          if (img != null && img.Source != null)
          {
-            // The clone keeps the colour pixels, used both as the opacity mask and as the restored
-            // source.
+            // The clone keeps the colour pixels, used for the grey copy and as the opacity mask.
             var src = img.Source.Clone();
             if (!isEnabled)
             {
@@ -50,9 +49,11 @@ namespace melnolin.Wpf.DrawTools
             }
             else
             {
-               // Re-enabling assigns the current source again, so after a grey pass the grey
-               // bitmap is what comes back.
-               img.Source = src;
+               // Re-enabling restores the colour bitmap that the grey copy was made from and
+               // drops the opacity mask.
+               FormatConvertedBitmap grey = img.Source as FormatConvertedBitmap;
+               if (grey != null) img.Source = grey.Source;
+               img.OpacityMask = null;
             }
          }
       }

@@ -140,6 +140,7 @@ namespace melnolin.Wpf.MathEditor
             }
             else if (Keyboard.IsKeyDown(Key.LeftAlt) || Keyboard.IsKeyDown(Key.RightAlt))
             {  // Alt + 矢印キー >> 垂直・水平移動
+                if (e.SystemKey != Key.Left && e.SystemKey != Key.Right && e.SystemKey != Key.Up && e.SystemKey != Key.Down) return;
                 UIElement obj = this.PART_Canvas.SelectedElement;
                 if (obj == null) return;
                 if (obj is LineTool)
@@ -705,7 +706,13 @@ namespace melnolin.Wpf.MathEditor
                 case ".jpg": encoder=new JpegBitmapEncoder();break;
                 case ".bmp": encoder=new BmpBitmapEncoder(); break;
             }
-            if( encoder==null ) return;
+            if( encoder==null )
+            {
+                yourFileStream.Close();
+                File.Delete(fileName);
+                canvas.Background = b;
+                return;
+            }
             encoder.Frames.Add(frame);
             try
             {

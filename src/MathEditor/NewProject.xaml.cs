@@ -85,8 +85,8 @@ namespace melnolin.Wpf.MathEditor
                 Boolean isExist = false;
                 for (int i = 0; i < FProjectList.Count; i++)
                 {
-                    // The match is exact and case-sensitive: "Test" does not match "test".
-                    if (this.txtProjectName.Text.Equals(FProjectList[i]) == true)
+                    // The match ignores case, as file names do: "Test" matches "test".
+                    if (this.txtProjectName.Text.Equals(FProjectList[i], StringComparison.OrdinalIgnoreCase) == true)
                     {
                         isExist = true;
                         break;
@@ -135,9 +135,9 @@ namespace melnolin.Wpf.MathEditor
 		//OD:入力可能な文字列チェック
 		private bool CheckFileNameValidity(string s)
 		{
-			// Only characters from GetInvalidFileNameChars are rejected. For example, "a/b" fails,
-			// while an empty name passes.
-			bool ret = true;
+			// An empty name and characters from GetInvalidFileNameChars are rejected. For example,
+			// "a/b" fails.
+			bool ret = (s.Length > 0);
 			char[] invalidName = System.IO.Path.GetInvalidFileNameChars();
 			for (int i = 0; i < invalidName.Length; i++)
 			{

@@ -19,6 +19,7 @@ namespace melnolin.Wpf.Utility
             catch (Exception e)
             {
                 MessageBox.Show(e.Message);
+                throw;
             }
             finally
             {
@@ -44,6 +45,7 @@ namespace melnolin.Wpf.Utility
             catch (Exception e)
             {
                 MessageBox.Show(e.Message);
+                throw;
             }
 
             return sb.ToString();
@@ -65,6 +67,7 @@ namespace melnolin.Wpf.Utility
             catch (Exception e)
             {
                 MessageBox.Show(e.Message);
+                throw;
             }
             finally
             {
@@ -86,6 +89,7 @@ namespace melnolin.Wpf.Utility
             catch (Exception e)
             {
                 MessageBox.Show(e.Message);
+                throw;
             }
 
             Object ret = null;
@@ -96,6 +100,7 @@ namespace melnolin.Wpf.Utility
             catch (Exception e)
             {
                 MessageBox.Show(e.Message);
+                throw;
             }
 
             return ret;
