@@ -27,7 +27,7 @@ namespace melnolin.Wpf.Controls
     // Increment
     public static readonly DependencyProperty IncrementProperty =
       DependencyProperty.Register("Increment", typeof(double), typeof(NumericUpDownDouble),
-      new FrameworkPropertyMetadata((double)0.01));
+      new FrameworkPropertyMetadata(0.01));
     /// <summary>
     /// Defaults: Increment 0.01, Minimum 0, Maximum 1.
     /// </summary>
@@ -116,11 +116,11 @@ namespace melnolin.Wpf.Controls
     {
       // The static callback forwards to the instance, so subclasses can override how ValueChanged
       // is raised with the old and new values.
-      NumericUpDownDouble numericUpDown3 = (NumericUpDownDouble)obj;
+      NumericUpDownDouble control = (NumericUpDownDouble)obj;
 
       RoutedPropertyChangedEventArgs<double> e = new RoutedPropertyChangedEventArgs<double>(
         (double)args.OldValue, (double)args.NewValue, ValueChangedEvent);
-      numericUpDown3.OnValueChanged(e);
+      control.OnValueChanged(e);
     }
 
     // Valueが変更されたときに発行するイベント
