@@ -48,7 +48,7 @@ namespace melnolin.Wpf.DrawTools
 				ima.Width = 16;
 				ima.Height = 16;
 				ima.Stretch = System.Windows.Media.Stretch.None;
-				ima.Source = g.GetBitmapImageFromCharCode((ushort)FList[i].Char.Value);
+				ima.Source = g.GetBitmapImageFromCharCode(FList[i].Char.Value);
 				button.Content = ima;
 				panel.Children.Add(button);
 			}

@@ -53,9 +53,7 @@ namespace melnolin.Wpf.DrawTools
                 image.Width = 16;
                 image.Height = 16;
                 image.Stretch = Stretch.None;
-                // The code point is narrowed to ushort, which holds all of these letters because
-                // every one lies below 0x10000.
-                image.Source = g.GetBitmapImageFromCharCode((ushort)FList[i].Char.Value);
+                image.Source = g.GetBitmapImageFromCharCode(FList[i].Char.Value);
                 button.Content = image;
                 panel.Children.Add(button);
             }

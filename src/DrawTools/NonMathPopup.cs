@@ -42,7 +42,7 @@ namespace melnolin.Wpf.DrawTools
                 image.Width = 16;
                 image.Height = 16;
                 image.Stretch = System.Windows.Media.Stretch.None;
-                image.Source = g.GetBitmapImageFromCharCode((ushort)FList[i].Char.Value);
+                image.Source = g.GetBitmapImageFromCharCode(FList[i].Char.Value);
                 btn.Content = image;
                 wrapPanel.Children.Add(btn);
             }

@@ -49,8 +49,7 @@ namespace melnolin.Wpf.DrawTools
 				ima.Width = 16;
 				ima.Height = 16;
 				ima.Stretch = System.Windows.Media.Stretch.None;
-				// The code is cast to ushort, so only values up to 0xFFFF fit.
-				ima.Source = g.GetBitmapImageFromCharCode((ushort)FList[i].Char.Value);
+				ima.Source = g.GetBitmapImageFromCharCode(FList[i].Char.Value);
 				button.Content = ima;
 				panel.Children.Add(button);
 			}
