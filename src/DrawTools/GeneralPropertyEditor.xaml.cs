@@ -74,8 +74,8 @@ namespace melnolin.Wpf.DrawTools
 			// Only LineTool and Rectangle targets are updated. Any other shape returns here and is
 			// left untouched.
 			Shape temp = null;
-			if (TargetTool is LineTool) { temp = (LineTool)TargetTool; }
-			else if (TargetTool is System.Windows.Shapes.Rectangle) { temp = (System.Windows.Shapes.Rectangle)TargetTool; }
+			if (TargetTool is LineTool) { temp = TargetTool; }
+			else if (TargetTool is System.Windows.Shapes.Rectangle) { temp = TargetTool; }
 			else { return; }	//OD:DrawTools.Shapeクラスは静的型付が弱いので、一工夫いる。
 
 			// Only the three Tool* properties are applied. Assigning a new TargetTool writes
@@ -134,8 +134,8 @@ namespace melnolin.Wpf.DrawTools
 		public void InitializeControl()
 		{
 			Shape shape = null;
-			if (this.TargetTool is System.Windows.Shapes.Rectangle) { shape = (System.Windows.Shapes.Rectangle)this.TargetTool; }
-			else if (this.TargetTool is LineTool) { shape = (LineTool)this.TargetTool; }
+			if (this.TargetTool is System.Windows.Shapes.Rectangle) { shape = this.TargetTool; }
+			else if (this.TargetTool is LineTool) { shape = this.TargetTool; }
 			else { return; }
 
 			this.rectBackground.Fill = shape.Fill;

@@ -84,8 +84,7 @@ namespace melnolin.Wpf.DrawTools
         // Shape を取得
         if (FTargetTool is LineTool)
         {
-          LineTool _shape = (LineTool)FTargetTool;
-          shape = _shape;
+          shape = (LineTool)FTargetTool;
         }
 
         FGeneralPage.TargetTool = shape;
