@@ -62,7 +62,7 @@ namespace melnolin.Wpf.DrawTools
         }
 
         public static readonly DependencyProperty LineBrushProperty = DependencyProperty.Register(
-            "Color",
+            "LineBrush",
             typeof(System.Windows.Media.SolidColorBrush),
             typeof(ParenthesisPropertyEditor),
             new FrameworkPropertyMetadata(Brushes.Black));
