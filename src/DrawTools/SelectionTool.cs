@@ -16,7 +16,6 @@ namespace melnolin.Wpf.DrawTools
             this.Stroke = Brushes.DodgerBlue;
             this.StrokeThickness = 2.0;
             System.Windows.Media.DoubleCollection dc = new System.Windows.Media.DoubleCollection();
-            this.StrokeDashArray = dc;
             dc.Add(3.0);
             dc.Add(2.0);
             this.StrokeDashArray = dc;

@@ -101,8 +101,7 @@ namespace melnolin.Wpf.DrawTools
 
          // Then you can create a DrawingImage (which derives from ImageSource), and use that as the
          // background for a control.
-         DrawingImage drawingImageSource = new DrawingImage(drawingGroup);
-         return drawingImageSource ;
+         return new DrawingImage(drawingGroup);
       }
 
 

@@ -32,12 +32,11 @@ namespace melnolin.Wpf.MathEditor
 	        txtVersion.Text = "ver." + ver.FileVersion;
 
 			// Fixed text with lines joined by CRLF, shown in a read-only box.
-			string tempMessage =
+			txtInfo.Text =
 				"2012/05/05" + "\r\n" +
 				"sample-author" + "\r\n" +
 				"author@mail.example" + "\r\n" +
 				"http://www.author.example/index.html";
-			txtInfo.Text = tempMessage;
 		}
 	}
 }

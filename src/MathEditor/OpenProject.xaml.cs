@@ -189,8 +189,7 @@ namespace melnolin.Wpf.MathEditor
 			}
 			else
 			{
-				string err = "画像ファイルはありません。";
-				MessageBox.Show(err, "情報");
+				MessageBox.Show("画像ファイルはありません。", "情報");
 			}
 		}
 
