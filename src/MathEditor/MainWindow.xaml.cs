@@ -673,7 +673,7 @@ namespace melnolin.Wpf.MathEditor
         //---------------------------------------------------------------------
         private void SaveVisualToFile(Panel canvas, string fileName)
         {
-            string ex=System.IO.Path.GetExtension(fileName).ToLower();
+            string extension=System.IO.Path.GetExtension(fileName).ToLower();
             // 描画領域
             FrameworkElement selectionTool = GetSelectionTool();
             Int32Rect rect=new Int32Rect((int)Canvas.GetLeft(selectionTool),(int)Canvas.GetTop(selectionTool)
@@ -682,7 +682,7 @@ namespace melnolin.Wpf.MathEditor
             RemoveSelection();
             Brush b=canvas.Background ;
             canvas.Background=null;
-            switch(ex)
+            switch(extension)
             {
                 case ".jpg":
                 case ".bmp":
@@ -698,9 +698,9 @@ namespace melnolin.Wpf.MathEditor
             BitmapFrame frame = BitmapFrame.Create(crop);
             frame.Freeze();
             // ファイルを作る
-            FileStream yourFileStream = new FileStream(fileName, FileMode.Create, FileAccess.Write, FileShare.Write);
+            FileStream fileStream = new FileStream(fileName, FileMode.Create, FileAccess.Write, FileShare.Write);
             BitmapEncoder encoder=null;
-            switch (ex)
+            switch (extension)
             {
                 case ".png": encoder=new PngBitmapEncoder(); break;
                 case ".jpg": encoder=new JpegBitmapEncoder();break;
@@ -708,7 +708,7 @@ namespace melnolin.Wpf.MathEditor
             }
             if( encoder==null )
             {
-                yourFileStream.Close();
+                fileStream.Close();
                 File.Delete(fileName);
                 canvas.Background = b;
                 return;
@@ -717,21 +717,21 @@ namespace melnolin.Wpf.MathEditor
             try
             {
                 // エンコードしてファイルに書き出し
-                encoder.Save(yourFileStream);
+                encoder.Save(fileStream);
             }
-            catch (Exception ex1)
+            catch (Exception ex)
             {
-                MessageBox.Show(ex1.Message);
+                MessageBox.Show(ex.Message);
             }
             finally
             {
-                yourFileStream.Close();
+                fileStream.Close();
             }
             // プロジェクトフォルダに画像を出力
-            string fileName2=System.IO.Path.Combine(FProjectFolder,ProjectName+ex);
-            yourFileStream = new FileStream(fileName2, FileMode.Create, FileAccess.Write, FileShare.Write);
+            string fileName2=System.IO.Path.Combine(FProjectFolder,ProjectName+extension);
+            fileStream = new FileStream(fileName2, FileMode.Create, FileAccess.Write, FileShare.Write);
             encoder = null;
-            switch (ex)
+            switch (extension)
             {
                 case ".png":
                     encoder = new PngBitmapEncoder(); break;
@@ -745,15 +745,15 @@ namespace melnolin.Wpf.MathEditor
             try
             {
                 // エンコードしてファイルに書き出し
-                encoder.Save(yourFileStream);
+                encoder.Save(fileStream);
             }
-            catch (Exception ex1)
+            catch (Exception ex)
             {
-                MessageBox.Show(ex1.Message);
+                MessageBox.Show(ex.Message);
             }
             finally
             {
-                yourFileStream.Close();
+                fileStream.Close();
             }
             canvas.Background = b;
         }
